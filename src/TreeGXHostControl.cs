@@ -383,8 +383,7 @@ namespace TreeGXPlugins
 
 			// сгенерируем XML файл с помощью wrtiter'a
 			System.Text.StringBuilder LStringBuilder = new System.Text.StringBuilder();
-			// LXmlSettings is built but not passed here, so the writer's default settings apply.
-			XmlWriter LXmlWriter = XmlWriter.Create(LStringBuilder);
+			XmlWriter LXmlWriter = XmlWriter.Create(LStringBuilder, LXmlSettings);
 
 			// The element names written here must match the ones UpdateControlNodeParams reads
 			// back with GetXMLValue.
