@@ -899,7 +899,7 @@ namespace TreeGXPlugins
 
 		private void PrintDocument_BeginPrint(object sender, PrintEventArgs e)
 		{
-			if (m_InPreview && e.PrintAction == PrintAction.PrintToPrinter && fEventSink != null)
+			if (m_InPreview && e.PrintAction != PrintAction.PrintToPreview && fEventSink != null)
 				fEventSink.OnPrintInPreview(e.Cancel);
 			Size LMapSize = m_TreeGX.LayoutSize;
 			Bitmap LMap = new Bitmap(Math.Max(1, LMapSize.Width), Math.Max(1, LMapSize.Height));
@@ -908,8 +908,9 @@ namespace TreeGXPlugins
 			LMap.Dispose();
 
 			PageSettings LPage = m_PrintDocument.DefaultPageSettings;
-			m_PrintPageSize = new Size(LPage.Bounds.Width - LPage.Margins.Left - LPage.Margins.Right,
-				LPage.Bounds.Height - LPage.Margins.Top - LPage.Margins.Bottom);
+			Size LPaper = LPage.Landscape ? new Size(LPage.PaperSize.Height, LPage.PaperSize.Width) : new Size(LPage.PaperSize.Width, LPage.PaperSize.Height);
+			m_PrintPageSize = new Size(LPaper.Width - LPage.Margins.Left - LPage.Margins.Right,
+				LPaper.Height - LPage.Margins.Top - LPage.Margins.Bottom);
 			m_PrintColumns = (m_PrintMap.Width + m_PrintPageSize.Width - 1) / m_PrintPageSize.Width;
 			int LPageCount = m_PrintColumns * ((m_PrintMap.Height + m_PrintPageSize.Height - 1) / m_PrintPageSize.Height);
 			m_PrintPageList = new List<int>();
