@@ -903,7 +903,8 @@ namespace TreeGXPlugins
 				fEventSink.OnPrintInPreview(e.Cancel);
 			Size LMapSize = m_TreeGX.LayoutSize;
 			Bitmap LMap = new Bitmap(Math.Max(1, LMapSize.Width), Math.Max(1, LMapSize.Height));
-			m_TreeGX.DrawToBitmap(LMap, new Rectangle(Point.Empty, LMap.Size));
+			using (Graphics LGraphics = Graphics.FromImage(LMap))
+				m_TreeGX.DrawMap(LGraphics);
 			m_PrintMap = new Bitmap(LMap, Math.Max(1, LMap.Width * m_PrintScale / 100), Math.Max(1, LMap.Height * m_PrintScale / 100));
 			LMap.Dispose();
 

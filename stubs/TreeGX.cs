@@ -310,25 +310,52 @@ namespace DevComponents.Tree
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			if (m_UpdateCount > 0)
-				return;
+			if (m_UpdateCount == 0)
+				PaintNodes(e.Graphics);
+		}
+
+		// вся карта вместе с контролами узлов, например для печати
+		public void DrawMap(Graphics AGraphics)
+		{
+			AGraphics.Clear(BackColor);
+			PaintNodes(AGraphics);
+			foreach (Node LNode in m_ShownNodes)
+				if (LNode.HostedControl != null)
+					DrawControl(LNode.HostedControl, AGraphics, LNode.HostedControl.Location);
+		}
+
+		private static void DrawControl(Control AControl, Graphics AGraphics, Point ALocation)
+		{
+			if (AControl.Width > 0 && AControl.Height > 0)
+				using (Bitmap LBitmap = new Bitmap(AControl.Width, AControl.Height))
+				{
+					AControl.DrawToBitmap(LBitmap, new Rectangle(Point.Empty, LBitmap.Size));
+					AGraphics.DrawImage(LBitmap, ALocation);
+				}
+			for (int i = AControl.Controls.Count - 1; i >= 0; i--)
+				if (AControl.Controls[i].Visible)
+					DrawControl(AControl.Controls[i], AGraphics, ALocation + (Size)AControl.Controls[i].Location);
+		}
+
+		private void PaintNodes(Graphics AGraphics)
+		{
 			foreach (Node LNode in m_ShownNodes)
 			{
 				if (LNode.Parent != null)
 				{
 					Color LLineColor = IsOnSelectedPath(LNode) ? SelectedPathConnector.LineColor : NodesConnector.LineColor;
 					using (Pen LPen = new Pen(LLineColor))
-						e.Graphics.DrawLine(LPen, LNode.Parent.Bounds.Left + LAYOUT_INDENT / 2, LNode.Parent.Bounds.Bottom,
+						AGraphics.DrawLine(LPen, LNode.Parent.Bounds.Left + LAYOUT_INDENT / 2, LNode.Parent.Bounds.Bottom,
 							LNode.Bounds.Left, LNode.Bounds.Top + LNode.Bounds.Height / 2);
 				}
 				ElementStyle LStyle = LNode.IsSelected ? NodeStyleSelected : LNode.Style;
 				if (LNode.Bounds.Width > 0 && LNode.Bounds.Height > 0)
 					using (Brush LBrush = LStyle.BackColor2.IsEmpty ? (Brush)new SolidBrush(LStyle.BackColor)
 						: new LinearGradientBrush(LNode.Bounds, LStyle.BackColor, LStyle.BackColor2, LinearGradientMode.Vertical))
-						e.Graphics.FillRectangle(LBrush, LNode.Bounds);
+						AGraphics.FillRectangle(LBrush, LNode.Bounds);
 				Image LImage = GetNodeImage(LNode);
 				if (LImage != null)
-					e.Graphics.DrawImage(LImage, LNode.Bounds.Left + LStyle.PaddingLeft, LNode.Bounds.Top + LStyle.PaddingTop);
+					AGraphics.DrawImage(LImage, LNode.Bounds.Left + LStyle.PaddingLeft, LNode.Bounds.Top + LStyle.PaddingTop);
 			}
 		}
 
