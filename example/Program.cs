@@ -51,7 +51,7 @@ namespace Example
 		public Int32 QueryContinueDrag(int AKeyState)
 		{
 			Log("QueryContinueDrag", AKeyState);
-			return (int)((AKeyState & 1) == 0 ? DragAction.Drop : DragAction.Continue);
+			return (int)((Control.MouseButtons & MouseButtons.Left) == 0 ? DragAction.Drop : DragAction.Continue);
 		}
 
 		public bool NodeObjectChange(string AIndex, out string ANodeObjectName, out string ANodeObjectType, out string ANodeObjectLink)
