@@ -121,6 +121,7 @@ namespace TreeGXPlugins
 			m_Nodes[LParams.UniqueIndex] = LNode;
 			ANodes.Add(LNode);
 			TreeGXHostControl LControl = new TreeGXHostControl(this, LNode);
+			// размер контрол задает сам в ResizeControl; AutoSize под Mono спорит с ним без конца
 			LControl.AutoSize = false;
 			LNode.HostedControl = LControl;
 			SetDropTarget(LControl);
@@ -186,7 +187,6 @@ namespace TreeGXPlugins
 			if (LParent == null)
 				return "";
 			Node LNode = CreateNode(LParent.Nodes, text, data);
-			GetControl(LNode).SetNodeCaption(LNode.Text, true);
 			RefreshTree();
 			return GetUniqueIndexNode(LNode);
 		}
@@ -901,6 +901,8 @@ namespace TreeGXPlugins
 		{
 			if (m_InPreview && e.PrintAction != PrintAction.PrintToPreview && fEventSink != null)
 				fEventSink.OnPrintInPreview(e.Cancel);
+			if (m_PrintMap != null)
+				m_PrintMap.Dispose();
 			Size LMapSize = m_TreeGX.LayoutSize;
 			Bitmap LMap = new Bitmap(Math.Max(1, LMapSize.Width), Math.Max(1, LMapSize.Height));
 			using (Graphics LGraphics = Graphics.FromImage(LMap))
