@@ -97,7 +97,7 @@ namespace TreeGXPlugins
 
 		public string GetUniqueIndexNode(Node ANode)
 		{
-			if (ANode == null)
+			if (ANode == null || ANode.Tag == null)
 				return "";
 			return GetParams(ANode).UniqueIndex;
 		}

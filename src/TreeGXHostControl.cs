@@ -168,7 +168,6 @@ namespace TreeGXPlugins
 				AButton.Clicked_BorderColor = GetShiftColor(ABackColor, 100, 100, 100);
 			else
 				AButton.Clicked_BorderColor = GetShiftColor(ABackColor, 75, 75, 75);
-			AButton.Clicked_BorderColor = GetShiftColor(ABackColor, 100, 100, 100);
 			// цвет заливки
 			AButton.Clicked_FillColor1 = GetShiftColor(ABackColor, 75, 75, 75); // цвет сверху, более светлый
 			AButton.Clicked_FillColor2 = GetShiftColor(ABackColor, 75, 75, 75);
@@ -291,15 +290,18 @@ namespace TreeGXPlugins
 			if ((btnExpand.Width > 1) & (btnExpand.Height > 1))
             {
                 // ресайзим нашу иконку за какую-либо безкрайнюю секунду!
+                Image LOldIcon = btnExpand.Icon;
                 btnExpand.Icon = new Bitmap(btnExpand.Width, btnExpand.Height);
+                if (LOldIcon != null)
+                    LOldIcon.Dispose();
                 if (AExpand)
                     LIcon = Resources.btnCollapse;
                 else
                     LIcon = Resources.btnExpand;
     			
     			// устанавливаем иконку для кнопки развычивания
-                Graphics graphics = Graphics.FromImage(btnExpand.Icon);
-                graphics.DrawImage(LIcon, new Rectangle(0, 0, btnExpand.Width, btnExpand.Height));
+                using (Graphics graphics = Graphics.FromImage(btnExpand.Icon))
+                    graphics.DrawImage(LIcon, new Rectangle(0, 0, btnExpand.Width, btnExpand.Height));
             }
 		}
 		
@@ -477,6 +479,7 @@ namespace TreeGXPlugins
 
 			if (m_MindMap.fEventSink != null)
 			{
+				Image LOldIcon = btnNodeImage.Icon;
 				// The host supplies a raw handle, either an icon or a bitmap, that is drawn into a
 				// fresh bitmap at the button size, inset by 1 pixel from each edge.
 				if (m_MindMap.fEventSink.GetNodeImage(m_MindMap.GetUniqueIndexNode(m_Node), m_NodeObjectName, m_NodeObjectType, m_NodeObjectLink, out LHandle, out LTransparencyFlag, out LIsIcon))
@@ -490,8 +493,9 @@ namespace TreeGXPlugins
 							LNewImage = Icon.FromHandle((IntPtr)LHandle);
 							btnNodeImage.Icon = new Bitmap(btnNodeImage.Width, btnNodeImage.Height);
 							// https://connect.microsoft.com/VisualStudio/feedback/details/544039/problems-with-transparent-icon-in-winform-application
-							Graphics g = Graphics.FromImage(btnNodeImage.Icon);
-							g.DrawIcon(LNewImage, new Rectangle(1, 1, btnNodeImage.Width - 4, btnNodeImage.Height - 4));
+							using (Graphics g = Graphics.FromImage(btnNodeImage.Icon))
+								g.DrawIcon(LNewImage, new Rectangle(1, 1, btnNodeImage.Width - 4, btnNodeImage.Height - 4));
+							LNewImage.Dispose();
 						}
 						else
 						{
@@ -502,8 +506,9 @@ namespace TreeGXPlugins
 								LNewImage.MakeTransparent();
 							btnNodeImage.Icon = new Bitmap(btnNodeImage.Width, btnNodeImage.Height);
 							// https://connect.microsoft.com/VisualStudio/feedback/details/544039/problems-with-transparent-icon-in-winform-application
-							Graphics g = Graphics.FromImage(btnNodeImage.Icon);
-							g.DrawImage(LNewImage, new Rectangle(1, 1, btnNodeImage.Width - 4, btnNodeImage.Height - 4));
+							using (Graphics g = Graphics.FromImage(btnNodeImage.Icon))
+								g.DrawImage(LNewImage, new Rectangle(1, 1, btnNodeImage.Width - 4, btnNodeImage.Height - 4));
+							LNewImage.Dispose();
 						}
 						
 						btnNodeImage.Invalidate();
@@ -519,6 +524,8 @@ namespace TreeGXPlugins
 					btnNodeImage.Icon = null;
 					btnNodeImage.Invalidate();
 				}
+				if (LOldIcon != null)
+					LOldIcon.Dispose();
 			}
 			// запомним, отображен ли контрол и сместим LForTextEditBox для позиции текста
 			ResizeControl();
@@ -809,8 +816,11 @@ namespace TreeGXPlugins
 						LButton = MOUSEBTN_LEFT;
 						break;
 				}
+				string LData = "";
+				if (m_Node.Tag != null)
+					LData = ((MindMap.NodeExtParams)(m_Node.Tag)).DataString;
                 // нельзя передавать просто ссылку на дату key - будет тормозить!
-				m_MindMap.fEventSink.NodeMouseUp(e.X, e.Y, LButton, m_MindMap.GetUniqueIndexNode(m_Node), m_Node.Text, ((MindMap.NodeExtParams)(m_Node.Tag)).DataString);
+				m_MindMap.fEventSink.NodeMouseUp(e.X, e.Y, LButton, m_MindMap.GetUniqueIndexNode(m_Node), m_Node.Text, LData);
 			}
 		}
 

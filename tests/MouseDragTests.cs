@@ -54,6 +54,10 @@ namespace TreeGXPlugins.Tests
 			Call(GetControl(m_B), "panelCaption_MouseUp", null, new MouseEventArgs(MouseButtons.Right, 1, 3, 4, 0));
 			Assert.Contains("NodeDblClick(" + m_A1 + ",A1,a1)", m_Sink.Calls);
 			Assert.Contains("NodeMouseUp(3,4,2," + m_B + ",B,b)", m_Sink.Calls);
+			// узел без параметров в Tag
+			GetNode(m_B).Tag = null;
+			Call(GetControl(m_B), "panelCaption_MouseUp", null, new MouseEventArgs(MouseButtons.Left, 1, 5, 6, 0));
+			Assert.Contains("NodeMouseUp(5,6,1,,B,)", m_Sink.Calls);
 		}
 
 		[Fact]
