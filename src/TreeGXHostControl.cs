@@ -97,32 +97,32 @@ namespace TreeGXPlugins
 		}
 
 		// При смене стиля узла будем сбрасывать у контролов цвет фона
-		public void UpdateControlNodeStyle(bool Aforceselected = false, bool ASelected = false)
+		public void UpdateControlNodeStyle(bool AForceSelected = false, bool ASelected = false)
 		{
-			ElementStyle AS;
-			bool ASel = m_Node.IsSelected;
+			ElementStyle LStyle;
+			bool LSelected = m_Node.IsSelected;
 			
 			// Изменение цвета фона для указателя на выделенный узел
-			if (Aforceselected)
-				ASel = ASelected;
+			if (AForceSelected)
+				LSelected = ASelected;
 				
-			if (ASel)
+			if (LSelected)
 			{
-				AS = m_MindMap.GetTreeGX().NodeStyleSelected;
+				LStyle = m_MindMap.GetTreeGX().NodeStyleSelected;
 			}
 			else
 			{
-				AS = m_Node.Style;
+				LStyle = m_Node.Style;
 			}
 			
-			NodeCaption.BackColor = AS.BackColor;
-			panelCaption.BackColor = AS.BackColor;
-			NodeCaptionEdit.BackColor = AS.BackColor;
-			panelMain.BackColor = AS.BackColor;
-			rtbDescription.BackColor = AS.BackColor;
-			gbObject.BackColor = AS.BackColor;
-			llObjectLink.BackColor = AS.BackColor;
-			btnExpand.BackColor = AS.BackColor;
+			NodeCaption.BackColor = LStyle.BackColor;
+			panelCaption.BackColor = LStyle.BackColor;
+			NodeCaptionEdit.BackColor = LStyle.BackColor;
+			panelMain.BackColor = LStyle.BackColor;
+			rtbDescription.BackColor = LStyle.BackColor;
+			gbObject.BackColor = LStyle.BackColor;
+			llObjectLink.BackColor = LStyle.BackColor;
+			btnExpand.BackColor = LStyle.BackColor;
 			
 			float LFontSize = 8; // дефолтный
 			if (m_Node.Tag != null)
@@ -140,9 +140,9 @@ namespace TreeGXPlugins
 			btnExpand.Font = f;
 			
 			// изменение стилей у кнопок
-			SetCloudBtnStyle(btnObjectChange, AS.BackColor, false);
-			SetCloudBtnStyle(btnExpand, AS.BackColor, false);
-			SetCloudBtnStyle(btnNodeImage, AS.BackColor, false);
+			SetCloudBtnStyle(btnObjectChange, LStyle.BackColor, false);
+			SetCloudBtnStyle(btnExpand, LStyle.BackColor, false);
+			SetCloudBtnStyle(btnNodeImage, LStyle.BackColor, false);
 		}
 		
 		private void SetCloudBtnStyle(CloudToolkitN6.W7Button AButton, Color ABackColor, bool ABorder = true)
@@ -572,10 +572,10 @@ namespace TreeGXPlugins
 		{
 			if (m_MindMap.fEventSink != null)
 			{
-				String AObjectName, AObjectType, AObjectLink;
+				String LObjectName, LObjectType, LObjectLink;
 				
-				if (m_MindMap.fEventSink.NodeObjectChange(m_MindMap.GetUniqueIndexNode(m_Node), out AObjectName, out AObjectType, out AObjectLink))
-					SetNodeObjectInner(AObjectName, AObjectType, AObjectLink);
+				if (m_MindMap.fEventSink.NodeObjectChange(m_MindMap.GetUniqueIndexNode(m_Node), out LObjectName, out LObjectType, out LObjectLink))
+					SetNodeObjectInner(LObjectName, LObjectType, LObjectLink);
 			}
 		}
 
