@@ -107,9 +107,9 @@ namespace TreeGXPlugins
 			this.btnNodeImage.KeyDown += new System.Windows.Forms.KeyEventHandler(this.btnExpand_KeyDown);
 			this.btnNodeImage.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.btnExpand_KeyPress);
 			this.btnNodeImage.KeyUp += new System.Windows.Forms.KeyEventHandler(this.btnExpand_KeyUp);
-			this.btnNodeImage.MouseEnter += new System.EventHandler(this.pbNodeImage_MouseEnter);
-			this.btnNodeImage.MouseLeave += new System.EventHandler(this.pbNodeImage_MouseLeave);
-			this.btnNodeImage.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pbNodeImage_MouseUp);
+			this.btnNodeImage.MouseEnter += new System.EventHandler(this.btnNodeImage_MouseEnter);
+			this.btnNodeImage.MouseLeave += new System.EventHandler(this.btnNodeImage_MouseLeave);
+			this.btnNodeImage.MouseUp += new System.Windows.Forms.MouseEventHandler(this.btnNodeImage_MouseUp);
 			// 
 			// btnExpand
 			// 

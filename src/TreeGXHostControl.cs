@@ -840,7 +840,7 @@ namespace TreeGXPlugins
 			}
 		}
 
-		private void pbNodeImage_MouseDown(object sender, MouseEventArgs e)
+		private void btnNodeImage_MouseDown(object sender, MouseEventArgs e)
 		{
 		}
 
@@ -869,17 +869,17 @@ namespace TreeGXPlugins
 			SelectHimSelf(false);
 		}
 
-		private void pbNodeImage_MouseEnter(object sender, EventArgs e)
+		private void btnNodeImage_MouseEnter(object sender, EventArgs e)
 		{
 			m_MindMap.CheckHint();
 		}
 
-		private void pbNodeImage_MouseLeave(object sender, EventArgs e)
+		private void btnNodeImage_MouseLeave(object sender, EventArgs e)
 		{
 			m_MindMap.CheckHint();
 		}
 
-		private void pbNodeImage_MouseUp(object sender, MouseEventArgs e)
+		private void btnNodeImage_MouseUp(object sender, MouseEventArgs e)
 		{
 			// вызовем клавишу открытия прикрепленного объекта
 			if (m_MindMap.fEventSink != null)
@@ -935,7 +935,7 @@ namespace TreeGXPlugins
 							else
 							{
 								MouseEventArgs LEventArg = new MouseEventArgs(MouseButtons.Left, 0, 0, 0, 0);
-								pbNodeImage_MouseUp(this, LEventArg);
+								btnNodeImage_MouseUp(this, LEventArg);
 							}
 						}
 						break;
