@@ -209,7 +209,7 @@ namespace TreeGXPlugins
 			int LCord = 0;
 			int LTemp;
 			// сохраним старое положение кнопки свернуть
-			Rectangle OldXBtn = new Rectangle(btnExpand.Bounds.X, btnExpand.Bounds.Y, btnExpand.Width, btnExpand.Bounds.Height);
+			Rectangle LOldExpandBounds = btnExpand.Bounds;
 			
 			// показывать и смещать лейбл с иконкой небходимо только тогда, когда иконка загружена
 			if (btnNodeImage.Visible = btnNodeImage.Icon != null)
@@ -277,8 +277,8 @@ namespace TreeGXPlugins
 			m_Node.Style.PaddingTop = m_Node.Style.PaddingBottom;
 			
 			// при редактировании масштаба необходимо обновить иконку кнопки развернуть!
-			if ((btnExpand.Width != OldXBtn.Width)
-			    | (btnExpand.Bounds.Height != OldXBtn.Height))
+			if ((btnExpand.Width != LOldExpandBounds.Width)
+			    | (btnExpand.Bounds.Height != LOldExpandBounds.Height))
 			    RefreshBtnExpandIcon(m_MainPanelExpanded);
 		}
 		
@@ -488,9 +488,7 @@ namespace TreeGXPlugins
 					{
 						if (LIsIcon)
 						{
-							Icon LNewImage;
-
-							LNewImage = Icon.FromHandle((IntPtr)LHandle);
+							Icon LNewImage = Icon.FromHandle((IntPtr)LHandle);
 							btnNodeImage.Icon = new Bitmap(btnNodeImage.Width, btnNodeImage.Height);
 							// https://connect.microsoft.com/VisualStudio/feedback/details/544039/problems-with-transparent-icon-in-winform-application
 							using (Graphics g = Graphics.FromImage(btnNodeImage.Icon))
@@ -499,9 +497,7 @@ namespace TreeGXPlugins
 						}
 						else
 						{
-							Bitmap LNewImage;
-
-							LNewImage = Image.FromHbitmap((IntPtr)LHandle);
+							Bitmap LNewImage = Image.FromHbitmap((IntPtr)LHandle);
 							if (LTransparencyFlag)
 								LNewImage.MakeTransparent();
 							btnNodeImage.Icon = new Bitmap(btnNodeImage.Width, btnNodeImage.Height);
@@ -723,15 +719,15 @@ namespace TreeGXPlugins
 
 					// computing hint width & height
 					hintWidth = Math.Min(hintRight - X, m_MindMap.HintCtrl.GetPreferredTextSize(m_MindMap.MaxHintWidth()).Width);
-					int hintheight1 = m_MindMap.HintCtrl.GetPreferredTextSize(m_MindMap.MaxHintWidth()).Height;
+					int hintTextHeight = m_MindMap.HintCtrl.GetPreferredTextSize(m_MindMap.MaxHintWidth()).Height;
 					// If the width was cut, the text height is measured again at the narrower
 					// width so the wrapped text still fits.
 					if (hintWidth != m_MindMap.HintCtrl.GetPreferredTextSize(m_MindMap.MaxHintWidth()).Width)
 					{
 						// need to recalculate the height of the text, to show all the text
-						hintheight1 = m_MindMap.HintCtrl.GetPreferredTextSize(hintWidth).Height;
+						hintTextHeight = m_MindMap.HintCtrl.GetPreferredTextSize(hintWidth).Height;
 					}
-					hintHeight = Math.Min(Math.Min(hintheight1, m_MindMap.MaxHintHeight()), hintBottom - Y);
+					hintHeight = Math.Min(Math.Min(hintTextHeight, m_MindMap.MaxHintHeight()), hintBottom - Y);
 
 					// if there is free space, try to adjust hint position once more
 					if (hintHeight != hintBottom - Y)
@@ -929,13 +925,11 @@ namespace TreeGXPlugins
 						{
 							if (e.Shift)
 							{
-								EventArgs LEventArg = new EventArgs();
-								btnExpand_Click(this, LEventArg);
+								btnExpand_Click(this, EventArgs.Empty);
 							}
 							else
 							{
-								MouseEventArgs LEventArg = new MouseEventArgs(MouseButtons.Left, 0, 0, 0, 0);
-								btnNodeImage_MouseUp(this, LEventArg);
+								btnNodeImage_MouseUp(this, new MouseEventArgs(MouseButtons.Left, 0, 0, 0, 0));
 							}
 						}
 						break;
