@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.Linq;
 using System.Xml;
 using System.Windows.Forms;
 using DevComponents.Tree;
